@@ -28,8 +28,8 @@ container.ResolveKeyed<SkinSuiteBase>(typeof(Box)).Apply(box.gameObject);
 var items = new Dictionary<string, TextEditor.TextEditorExtendItem>();
 
 Transform Window() => box.transform.Find("RichTextEditor") ?? throw new InvalidOperationException("no editor window");
-PropertyInfo Property(string name) =>
-    typeof(Box).GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+PropertyInfo Property(string name, BindingFlags visibility = BindingFlags.Public) =>
+    typeof(Box).GetProperty(name, BindingFlags.Instance | visibility)
     ?? throw new MissingMemberException("TextBoxControl", name);
 
 string line;
@@ -48,7 +48,7 @@ while ((line = Console.ReadLine()) != null)
                 property.SetValue(box, JsonConvert.DeserializeObject(setting[1], property.PropertyType));
                 break;
             case "get":
-                result = $"{argument}={JsonConvert.SerializeObject(Property(argument).GetValue(box), new StringEnumConverter())} ";
+                result = $"{argument}={JsonConvert.SerializeObject(Property(argument, BindingFlags.Public | BindingFlags.NonPublic).GetValue(box), new StringEnumConverter())} ";
                 break;
             case "click":
                 box.GetComponent<RichInputField>().OnPointerDown();
