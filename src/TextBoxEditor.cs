@@ -34,9 +34,10 @@ namespace TextBoxControl
 
         public void SetActive(bool active)
         {
-            // The window is built on first activation; CreateEditor stores it in _editor, which is
-            // why InitEditor reads the field rather than the local.
-            if (_editor == null)
+            // The window is built on first activation, and rebuilt when another text box holds it;
+            // CreateEditor stores it in _editor, which is why InitEditor reads the field rather than
+            // the local.
+            if (_editor == null || (active && _editor.transform.parent != _textBox.transform))
             {
                 var editor = CreateEditor();
                 editor.transform.SetParent(_textBox.transform, false);

@@ -160,7 +160,13 @@ public class TextBoxTests
         var other = NewBox();
         Click(other);
         Assert.NotNull(Window(other));
-        Close(other);
+        // A click on a second box while the window is open moves the window, and its write-back, there.
+        var second = NewBox();
+        Click(second);
+        Window(second).Find("TextEditor/InputField").GetComponent<RichInputField>().Text = "second";
+        MonoBehaviour.RunFrame();
+        Assert.Equal(("", "second", null), (other.Text, second.Text, Window(other)));
+        Close(second);
     }
 
     [Fact]
