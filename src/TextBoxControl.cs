@@ -335,7 +335,7 @@ namespace TextBoxControl
             return true;
         }
 
-        private void OnRuntimeModeChanged(RuntimeMode obj)
+        private void OnRuntimeModeChanged(RuntimeMode mode)
         {
             // Any change of runtime mode closes or hides the editor window.
             Editor.SetActive(false);
