@@ -35,13 +35,12 @@ namespace TextBoxControl
         public void SetActive(bool active)
         {
             // The window is built on first activation, and rebuilt when another text box holds it;
-            // CreateEditor stores it in _editor, which is why InitEditor reads the field rather than
-            // the local.
+            // CreateEditor stores it in _editor.
             if (_editor == null || (active && _editor.transform.parent != _textBox.transform))
             {
                 var editor = CreateEditor();
                 editor.transform.SetParent(_textBox.transform, false);
-                InitEditor(_editor);
+                InitEditor(editor);
             }
 
             // After CloseEditor, _editor is null, so this is skipped until the next activation
@@ -83,8 +82,6 @@ namespace TextBoxControl
 
         private void InitEditor(GameObject editor)
         {
-            var trans = editor.transform;
-
             // Binds the inspector to this text box's rich-text child, so a window opened by
             // another box is replaced, not shared.
             Inspector = new RichTextEditorInspector(_textBox.RichTextControl, editor);
@@ -96,7 +93,7 @@ namespace TextBoxControl
             if (Inspector.InputField != null)
                 EventSystem.current.SetSelectedGameObject(Inspector.InputField.gameObject);
 
-            var close = trans.transform.Find("TextEditor/TitlePanel/CloseButton")
+            var close = editor.transform.Find("TextEditor/TitlePanel/CloseButton")
                 .GetComponent<Button>();
             close.onClick.AddListener(CloseEditor);
         }
