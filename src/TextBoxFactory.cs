@@ -46,9 +46,8 @@ namespace TextBoxControl
             textBox.RichTextControl = MountRichText(richTextTmpl);
 
             var scrollbarTmpl = textBox.transform.Find("Scrollbar").gameObject;
-            var sb = scrollbarTmpl.GetComponent<Scrollbar>();
             // Set before the scrollbar is mounted, because the skin suite reads VerticalScrollbar.
-            textBox.VerticalScrollbar = sb;
+            textBox.VerticalScrollbar = scrollbarTmpl.GetComponent<Scrollbar>();
             textBox.Scrollbar = MountScrollbar(scrollbarTmpl);
 
             return textBox;
